@@ -18,8 +18,8 @@ namespace fetionBackUp
 		/// <param name="args[0]文件压缩路径,args[1]:保存文件名,args[2]:压缩密码>"></param>
 		public void  dlZipDir(string[] args)
 		{
-			// The appended backslash makes stripped entry names start without a separator.
-			strBaseDir = args[0] + "\\";//压缩文件目录
+			// The appended separator makes stripped entry names start without one.
+			strBaseDir = args[0] + Path.DirectorySeparatorChar;//压缩文件目录
 			zos = new ZipOutputStream(File.Create(args[1]));
             // An empty string leaves the archive unencrypted.
             if (args[2] != "") { zos.Password = args[2]; }

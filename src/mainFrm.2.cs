@@ -5,11 +5,87 @@ using DevComponents.DotNetBar ;
 using System.Text ;
 using System.Windows.Forms ;
 using ICSharpCode.SharpZipLib.Zip ;
+using System.Data ;
+using System.Data.SQLite ;
 
 namespace fetionBackUp
 {
     public partial class mainFrm : Form
     {
+        private SQLiteConnection conn ;
+        private DataSet ds = new DataSet () ;
+        private ListViewColumnSorter sorter = new ListViewColumnSorter () ;
+
+        public mainFrm ()
+        {
+            InitializeComponent () ;
+            listView1.ListViewItemSorter = sorter ;
+        }
+
+        private void OpenItem_Click ( object sender, EventArgs e )
+        {
+            OpenFileDialog dlg = new OpenFileDialog () ;
+            dlg.Filter = "飞信聊天记录|history.dat" ;
+            if ( dlg.ShowDialog () == DialogResult.OK )
+                OpenHistory ( dlg.FileName ) ;
+        }
+
+        // Opens a history.dat in place of the one open before and lists one item per contact that has messages.
+        internal void OpenHistory ( string fileName )
+        {
+            if ( conn != null )
+                conn.Close () ;
+            conn = new SQLiteConnection ( "Data Source=" + fileName ) ;
+            conn.Open () ;
+            DataTable dt = new DataTable () ;
+            new SQLiteDataAdapter ( "SELECT Name, Sid, COUNT(*), MAX(MessageTime) FROM Contact JOIN History ON Sid IN (SenderSid, ReceiverSid) GROUP BY Sid", conn ).Fill ( dt ) ;
+            listView1.Items.Clear () ;
+            foreach ( DataRow dr in dt.Rows )
+            {
+                ListViewItem item = new ListViewItem ( new string [] { dr [ 0 ].ToString (), dr [ 1 ].ToString (), dr [ 2 ].ToString (), dr [ 3 ].ToString () } ) ;
+                item.Tag = dr [ 1 ].ToString () ;
+                listView1.Items.Add ( item ) ;
+            }
+        }
+
+        // Zips the account folder that holds the open history.dat, with the password box's text.
+        private void BackupItem_Click ( object sender, EventArgs e )
+        {
+            if ( conn == null )
+                return ;
+            SaveFileDialog dlg = new SaveFileDialog () ;
+            dlg.Filter = "zip|*.zip" ;
+            if ( dlg.ShowDialog () == DialogResult.OK )
+            {
+                new Myzip ().dlZipDir ( new string [] { Path.GetDirectoryName ( conn.FileName ), dlg.FileName, passwordTextBox.Text } ) ;
+                MessageBox.Show ( "账户备份成功！！" ) ;
+            }
+        }
+
+        private void listView1_ColumnClick ( object sender, ColumnClickEventArgs e )
+        {
+            if ( e.Column == sorter.SortColumn && sorter.Order == System.Windows.Forms.SortOrder.Ascending )
+                sorter.Order = System.Windows.Forms.SortOrder.Descending ;
+            else
+            {
+                sorter.SortColumn = e.Column ;
+                sorter.Order = System.Windows.Forms.SortOrder.Ascending ;
+            }
+            listView1.Sort () ;
+        }
+
+        // Title row, then one row per message of each selected contact: contact, time, sender, content.
+        private List<string []> PrepareCSVData ()
+        {
+            List<string []> ls = new List<string []> () ;
+            ls.Add ( new string [] { "联系人", "时间", "发送人", "内容" } ) ;
+            foreach ( ListViewItem item in listView1.SelectedItems )
+            {
+                foreach ( DataRow dr in FeitionBackupClass.getMymsg ( conn, ds, item.Tag.ToString () ).Rows )
+                    ls.Add ( new string [] { item.Text, dr [ 6 ].ToString (), dr [ 2 ].ToString (), dr [ 3 ].ToString () } ) ;
+            }
+            return ls ;
+        }
     }
 
     public class ListViewColumnSorter : System.Collections.IComparer
@@ -141,9 +217,10 @@ namespace fetionBackUp
 			StreamWriter sw = new StreamWriter(filePathName, append, Encoding.Default);
 			foreach (String[] line in ls)
 			{
-				// Fields are joined as they are, without quoting, so a field containing a comma
-				// reads back as several cells.
-				sw.WriteLine(String.Join(",", line));
+				// A field holding a comma, a double quote or a line break is quoted, with its
+				// quotes doubled (RFC 4180); other fields are written as they are.
+				sw.WriteLine(String.Join(",", Array.ConvertAll(line, f => f.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) < 0
+					? f : "\"" + f.Replace("\"", "\"\"") + "\"")));
 			}
 
 			sw.Flush();

@@ -19,7 +19,7 @@ namespace fetionBackUp
 
         private void ExportTxtItem_Click(object sender, EventArgs e)
         {
-            if (listView1.SelectedItems == null)
+            if (listView1.SelectedItems.Count == 0)
             {
                 return;
             }
@@ -32,7 +32,7 @@ namespace fetionBackUp
             {
                 return;
             }
-            if (listView1.SelectedItems != null)
+            if (listView1.SelectedItems.Count > 0)
             {
                 string desktel = listView1.SelectedItems[0].Text;
                 // The file is named after the first selected item's Text, while each item's Tag is
@@ -84,7 +84,7 @@ namespace fetionBackUp
             {
                 return;
             }
-            if (listView1.SelectedItems != null)
+            if (listView1.SelectedItems.Count > 0)
             {
                 string desktel = listView1.SelectedItems[0].Text;
                 // The CSV is named after the first selected item's Text, and its content comes
@@ -111,12 +111,12 @@ namespace fetionBackUp
             {
                 return;
             }
-            if (listView1.SelectedItems != null)
+            if (listView1.SelectedItems.Count > 0)
             {
                 string desktel = listView1.SelectedItems[0].Text;
                 // Both file names share this date, so a second export to the same folder on the
                 // same day replaces the earlier pair.
-                string tempDate = System.DateTime.Now.Date.ToShortDateString();
+                string tempDate = System.DateTime.Now.Date.ToString("yyyy-MM-dd");
                 string fileName = strPath + "\\feixinBackUp" + tempDate + ".html";
                 string fileName2 = strPath + "\\feixinBackUpOfContents" + tempDate + ".html";
 
