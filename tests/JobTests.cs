@@ -58,7 +58,8 @@ namespace fetionBackUp.Tests
                 timer.Tick += delegate
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
-                        f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        foreach (Button ok in f.Controls.OfType<Button>().Where(b => b.Text == "OK").ToList())
+                            ok.PerformClick();
                 };
                 timer.Start();
                 ((ToolStripMenuItem)form.MainMenuStrip.Items[0]).DropDownItems[item].PerformClick();
