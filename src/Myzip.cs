@@ -21,11 +21,17 @@ namespace fetionBackUp
 			// The appended separator makes stripped entry names start without one.
 			strBaseDir = args[0] + Path.DirectorySeparatorChar;//压缩文件目录
 			zos = new ZipOutputStream(File.Create(args[1]));
-            // An empty string leaves the archive unencrypted.
-            if (args[2] != "") { zos.Password = args[2]; }
-			addZipEntry(strBaseDir);
-			zos.Finish ();
-            zos.Close();
+			try
+			{
+				// An empty string leaves the archive unencrypted.
+				if (args[2] != "") { zos.Password = args[2]; }
+				addZipEntry(strBaseDir);
+				zos.Finish ();
+			}
+			finally
+			{
+				zos.Close();
+			}
 		}
 		//重载压缩子目录
 		private void  addZipEntry(string PathStr)

@@ -104,19 +104,15 @@ namespace fetionBackUp
         {
             int compareResult ;
             decimal dec = 0 ;
-            // Only x's cell is tested as a number or a date; y's cell is parsed below with the
-            // throwing Parse calls, so a column mixing numbers or dates with plain text throws
-            // during sorting.
-            bool flag = Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dec ) ;
+            // Both cells are tested as a number or a date, so a column mixing numbers or dates
+            // with plain text compares those pairs as text.
+            bool flag = Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dec ) && Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text, out dec ) ;
             DateTime dt = DateTime.Now ;
-            bool isDt = DateTime.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dt ) ;
+            bool isDt = DateTime.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dt ) && DateTime.TryParse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text, out dt ) ;
             if ( flag && ( OrderOfSort != System.Windows.Forms.SortOrder.Descending ) )
             {
-                // Decimal.TryParse accepts values Int32.Parse rejects, such as "1.5" or
-                // "3000000000", so a column holding them throws FormatException or
-                // OverflowException here.
-                decimal v1 = ( decimal )Int32.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
-                decimal v2 = ( decimal )Int32.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
+                decimal v1 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
+                decimal v2 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
                 if ( v2 > v1 )
                     compareResult = -1 ;
                 else if ( v2 < v1 )
@@ -146,8 +142,8 @@ namespace fetionBackUp
             {
                 if ( flag )
                 {
-                    Int32 int1 = Int32.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
-                    Int32 int2 = Int32.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
+                    decimal int1 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
+                    decimal int2 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
                     if ( int1 > int2 )
                         compareResult = 1 ;
                     else if ( int1 < int2 )

@@ -35,9 +35,9 @@ namespace fetionBackUp
             if (listView1.SelectedItems.Count > 0)
             {
                 string desktel = listView1.SelectedItems[0].Text;
-                // The file is named after the first selected item's Text, while each item's Tag is
-                // the key passed to getMymsg.
-                string fileName = strPath + "\\" + desktel + ".txt";
+                // The file is named after the first selected item's Text, with characters a file
+                // name can't hold turned into '_', while each item's Tag is the key passed to getMymsg.
+                string fileName = strPath + "\\" + string.Join("_", desktel.Split(Path.GetInvalidFileNameChars())) + ".txt";
 
                 if (!File.Exists(fileName))
                 {
@@ -87,17 +87,17 @@ namespace fetionBackUp
             if (listView1.SelectedItems.Count > 0)
             {
                 string desktel = listView1.SelectedItems[0].Text;
-                // The CSV is named after the first selected item's Text, and its content comes
-                // from PrepareCSVData.
-                string fileName = strPath + "\\" + desktel + ".csv";
+                // The CSV is named after the first selected item's Text, with characters a file
+                // name can't hold turned into '_', and its content comes from PrepareCSVData.
+                string fileName = strPath + "\\" + string.Join("_", desktel.Split(Path.GetInvalidFileNameChars())) + ".csv";
 
                 if (!File.Exists(fileName))
                 {
                     File.Create(fileName).Close();
                 }
                 CSVUtil.WriteCSV(fileName, PrepareCSVData());
+                MessageBox.Show("记录导出为CSV成功！！");
             }
-            MessageBox.Show("记录导出为CSV成功！！");
         }
 
         private void ExportHtmItem_Click(object sender, EventArgs e)
@@ -147,7 +147,7 @@ namespace fetionBackUp
                     // the two stay identical.
                     string htmlTel = WebUtility.HtmlEncode(desktel);
                     summaryMsg.Append("<a name='" + htmlTel + "'></a>\r\n<div align='center' class='A'><br/>");
-                    summaryMsg.Append("<h3 align='center'>" + WebUtility.HtmlEncode(listView1.SelectedItems[jj].Text) + "</h2><p></p></div>");
+                    summaryMsg.Append("<h3 align='center'>" + WebUtility.HtmlEncode(listView1.SelectedItems[jj].Text) + "</h3><p></p></div>");
                     int i;
                     for (i = 0; i < dt.Rows.Count; i++)
                     {

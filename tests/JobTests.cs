@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
@@ -17,6 +18,7 @@ namespace fetionBackUp.Tests
         readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         readonly string history;
         readonly mainFrm form = new mainFrm();
+        readonly List<string> answered = new List<string>();
 
         public JobTests()
         {
@@ -45,7 +47,7 @@ namespace fetionBackUp.Tests
         }
 
         // Selects the contacts with these numbers and runs a 文件 menu command, answering its folder
-        // dialog with a new folder and its message box with OK; returns that folder.
+        // dialog with a new folder and its message box with OK, noting the forms answered; returns that folder.
         string Run(string item, params string[] tels)
         {
             string outDir = Directory.CreateDirectory(Path.Combine(dir, item)).FullName;
@@ -58,13 +60,30 @@ namespace fetionBackUp.Tests
                 timer.Tick += delegate
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                    {
+                        answered.Add(f.GetType().Name);
                         foreach (Button ok in f.Controls.OfType<Button>().Where(b => b.Text == "OK").ToList())
                             ok.PerformClick();
+                    }
                 };
                 timer.Start();
                 ((ToolStripMenuItem)form.MainMenuStrip.Items[0]).DropDownItems[item].PerformClick();
             }
             return outDir;
+        }
+
+        // Adds a contact with one message from it and lists the history again.
+        void AddContact(string sid, string name)
+        {
+            using (SQLiteConnection c = new SQLiteConnection("Data Source=" + history))
+            {
+                c.Open();
+                SQLiteCommand cmd = new SQLiteCommand("INSERT INTO Contact VALUES (@sid, @name); INSERT INTO History (SenderSid, SenderName, Content, ReceiverSid, ReceiverName, MessageTime) VALUES (@sid, @name, '你好', '900000001', '我', '2026-04-01 10:00:00')", c);
+                cmd.Parameters.AddWithValue("@sid", sid);
+                cmd.Parameters.AddWithValue("@name", name);
+                cmd.ExecuteNonQuery();
+            }
+            form.OpenHistory(history);
         }
 
         static string Rows(DataTable dt)
@@ -99,6 +118,9 @@ namespace fetionBackUp.Tests
             Assert.StartsWith("--------------------------------------------------\r\n消息对象：李明\r\n--------------------------------------------------\r\n2026-01-01 00:00:05 李明\r\n新年快乐\r\n\r\n", txt);
             Assert.EndsWith("消息对象：王芳\r\n--------------------------------------------------\r\n2026-02-11 20:00:00 王芳\r\n生日快乐\r\n\r\n2026-02-11 20:05:00 我\r\n谢谢你\r\n\r\n", txt);
             Assert.Contains("2026-01-20 09:15:00 我\r\n去！\r\n\r\n", txt);
+            // A name that a file name can't hold as it is.
+            AddContact("900000015", "张伟/销售部");
+            Assert.Contains("张伟/销售部\r\n你好", File.ReadAllText(Path.Combine(Run("ExportTxtItem", "900000015"), "张伟_销售部.txt")));
         }
 
         [Fact]
@@ -132,6 +154,7 @@ namespace fetionBackUp.Tests
         {
             foreach (string item in new[] { "ExportTxtItem", "ExportCsvItem", "ExportHtmItem" })
                 Assert.Empty(Directory.GetFiles(Run(item)));
+            Assert.DoesNotContain("MessageBoxForm", answered);
         }
 
         [Fact]
@@ -149,6 +172,13 @@ namespace fetionBackUp.Tests
             Assert.Equal("安琪,王芳,李明", click(3));
             Assert.Equal("安琪,李明,王芳", click(0));
             Assert.Equal("王芳,李明,安琪", click(0));
+            // A number beyond Int32, and names that read as a number and a date beside plain text.
+            AddContact("3000000015", "10086");
+            AddContact("3000000016", "2008-08-08");
+            Assert.Equal("安琪,李明,王芳,10086,2008-08-08", click(1));
+            Assert.Equal("2008-08-08,10086,王芳,李明,安琪", click(1));
+            Assert.Equal("10086,2008-08-08,安琪,李明,王芳", click(0));
+            Assert.Equal("王芳,李明,安琪,2008-08-08,10086", click(0));
         }
 
         [Fact]
