@@ -106,10 +106,10 @@ namespace fetionBackUp
             decimal dec = 0 ;
             // Both cells are tested as a number or a date, so a column mixing numbers or dates
             // with plain text compares those pairs as text.
-            bool flag = Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dec ) && Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text, out dec ) ;
+            bool isNum = Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dec ) && Decimal.TryParse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text, out dec ) ;
             DateTime dt = DateTime.Now ;
             bool isDt = DateTime.TryParse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text, out dt ) && DateTime.TryParse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text, out dt ) ;
-            if ( flag && ( OrderOfSort != System.Windows.Forms.SortOrder.Descending ) )
+            if ( isNum && ( OrderOfSort != System.Windows.Forms.SortOrder.Descending ) )
             {
                 decimal v1 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
                 decimal v2 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
@@ -140,13 +140,13 @@ namespace fetionBackUp
             // sense, then negated, so every branch ends up reversed the same way.
             if ( OrderOfSort == System.Windows.Forms.SortOrder.Descending )
             {
-                if ( flag )
+                if ( isNum )
                 {
-                    decimal int1 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
-                    decimal int2 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
-                    if ( int1 > int2 )
+                    decimal dec1 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )x ).SubItems [ ColumnToSort ].Text ) ;
+                    decimal dec2 = Decimal.Parse ( ( ( System.Windows.Forms.ListViewItem )y ).SubItems [ ColumnToSort ].Text ) ;
+                    if ( dec1 > dec2 )
                         compareResult = 1 ;
-                    else if ( int1 < int2 )
+                    else if ( dec1 < dec2 )
                         compareResult = -1 ;
                     else
                         compareResult = 0 ;
