@@ -118,48 +118,46 @@ namespace fetionBackUp
                 // same day replaces the earlier pair.
                 string tempDate = System.DateTime.Now.Date.ToString("yyyy-MM-dd");
                 string fileName = strPath + "\\feixinBackUp" + tempDate + ".html";
-                string fileName2 = strPath + "\\feixinBackUpOfContents" + tempDate + ".html";
+                string contentsFileName = strPath + "\\feixinBackUpOfContents" + tempDate + ".html";
 
                 if (!File.Exists(fileName))
                 {
                     File.Create(fileName).Close();
                 }
-                if (!File.Exists(fileName2))
+                if (!File.Exists(contentsFileName))
                 {
-                    File.Create(fileName2).Close();
+                    File.Create(contentsFileName).Close();
                 }
-                // Despite the builder names, summaryMsg (messages with anchors) is written to
-                // fileName and detailMsg (the count table) to fileName2.
-                StringBuilder summaryMsg = new StringBuilder();
-                StringBuilder detailMsg = new StringBuilder();
-                summaryMsg.Append("<!--         created by feixinBackUp 2.0           -->\r\n<!--           http://forum.example                 -->\r\n<html><head>\r\n<title>飞信聊天记录--Created by feixinBackUp 2.0</title>\r\n<style type='text/css'>H3 {color:white;background-color:#2255AA;align='center';} .A {color:white;background-color:#2255AA;font-size:12px;} .B {color:white;background-color:#2255CC;font-size:12px;} .C {color:white;background-color:#2255AA;font-size:12px;} .D {color:white;background-color:#E3EBF7;font-size:12px;} .E\t{color:white;text-decoration:underline;text-underline:single;} BODY {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} B {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} P {font-family:Arial,sans-serif;background:#E3EBF7;color:black;font-size:12px;}A {color : blue;}HR {color : #525D76;}DIV {color:white;background-color:#2255AA;} </style>\r\n</head><body>\r\n<div align='center'> <br/><h2 align='center'>飞信聊天记录</h2><p></p></div><br/>");
-                detailMsg.Append("<!--         created by feixinBackUp 2.0           -->\r\n<!--           http://forum.example                 -->\r\n<html><head>\r\n<title>飞信聊天记录统计--Created by feixinBackUp 2.0</title>\r\n<style type='text/css'>H3 {color:white;background-color:#2255AA;align='center';} .A {color:white;background-color:#2255AA;font-size:12px;} .B {color:white;background-color:#2255CC;font-size:12px;} .C {color:white;background-color:#2255AA;font-size:12px;} .D {color:white;background-color:#E3EBF7;font-size:12px;} .E\t{color:white;text-decoration:underline;text-underline:single;} BODY {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} B {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} P {font-family:Arial,sans-serif;background:#E3EBF7;color:black;font-size:12px;}A {color : blue;}HR {color : #525D76;}DIV {color:white;background-color:#2255AA;} </style>\r\n</head><body>\r\n<div align='center'> <br/><h2 align='center'>飞信聊天记录统计</h2><p></p></div><br/>");
+                StringBuilder messagePage = new StringBuilder();
+                StringBuilder contentsPage = new StringBuilder();
+                messagePage.Append("<!--         created by feixinBackUp 2.0           -->\r\n<!--           http://forum.example                 -->\r\n<html><head>\r\n<title>飞信聊天记录--Created by feixinBackUp 2.0</title>\r\n<style type='text/css'>H3 {color:white;background-color:#2255AA;align='center';} .A {color:white;background-color:#2255AA;font-size:12px;} .B {color:white;background-color:#2255CC;font-size:12px;} .C {color:white;background-color:#2255AA;font-size:12px;} .D {color:white;background-color:#E3EBF7;font-size:12px;} .E\t{color:white;text-decoration:underline;text-underline:single;} BODY {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} B {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} P {font-family:Arial,sans-serif;background:#E3EBF7;color:black;font-size:12px;}A {color : blue;}HR {color : #525D76;}DIV {color:white;background-color:#2255AA;} </style>\r\n</head><body>\r\n<div align='center'> <br/><h2 align='center'>飞信聊天记录</h2><p></p></div><br/>");
+                contentsPage.Append("<!--         created by feixinBackUp 2.0           -->\r\n<!--           http://forum.example                 -->\r\n<html><head>\r\n<title>飞信聊天记录统计--Created by feixinBackUp 2.0</title>\r\n<style type='text/css'>H3 {color:white;background-color:#2255AA;align='center';} .A {color:white;background-color:#2255AA;font-size:12px;} .B {color:white;background-color:#2255CC;font-size:12px;} .C {color:white;background-color:#2255AA;font-size:12px;} .D {color:white;background-color:#E3EBF7;font-size:12px;} .E\t{color:white;text-decoration:underline;text-underline:single;} BODY {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} B {font-family:Arial,sans-serif;color:black;background-color:#E3EBF7;} P {font-family:Arial,sans-serif;background:#E3EBF7;color:black;font-size:12px;}A {color : blue;}HR {color : #525D76;}DIV {color:white;background-color:#2255AA;} </style>\r\n</head><body>\r\n<div align='center'> <br/><h2 align='center'>飞信聊天记录统计</h2><p></p></div><br/>");
 
-                detailMsg.Append(@"<table width='100%' cellspacing='0' cellpadding='2'><tr><td class='A' colspan='4' align='center'>短信息数量</td></tr><tr><td class='A' align='left'>姓名</td><td class='A' align='right'>发送到</td><td class='A' align='right'>接收由</td><td class='A' align='right'>总数</td></tr>");
+                contentsPage.Append(@"<table width='100%' cellspacing='0' cellpadding='2'><tr><td class='A' colspan='4' align='center'>短信息数量</td></tr><tr><td class='A' align='left'>姓名</td><td class='A' align='right'>发送到</td><td class='A' align='right'>接收由</td><td class='A' align='right'>总数</td></tr>");
                 
                 for (int jj = 0; jj < listView1.SelectedItems.Count; jj++)
                 {
-                    int tmpx = 0, tmpy = 0;
+                    int receivedCount = 0, sentCount = 0;
                     desktel = listView1.SelectedItems[jj].Tag.ToString();
                     DataTable dt = FeitionBackupClass.getMymsg(conn, ds, desktel);
 
                     // Encoded once and reused for both the anchor name and the link fragment, so
                     // the two stay identical.
                     string htmlTel = WebUtility.HtmlEncode(desktel);
-                    summaryMsg.Append("<a name='" + htmlTel + "'></a>\r\n<div align='center' class='A'><br/>");
-                    summaryMsg.Append("<h3 align='center'>" + WebUtility.HtmlEncode(listView1.SelectedItems[jj].Text) + "</h3><p></p></div>");
+                    messagePage.Append("<a name='" + htmlTel + "'></a>\r\n<div align='center' class='A'><br/>");
+                    messagePage.Append("<h3 align='center'>" + WebUtility.HtmlEncode(listView1.SelectedItems[jj].Text) + "</h3><p></p></div>");
                     int i;
                     for (i = 0; i < dt.Rows.Count; i++)
                     {
                         DataRow dr = dt.Rows[i];
                         // Every database value is HTML-encoded, so markup inside a message is
                         // shown as text.
-                        summaryMsg.Append("<p>(" + WebUtility.HtmlEncode(dr[6].ToString()) + ") <b>" + WebUtility.HtmlEncode(dr[2].ToString()) + ":</b><br/>");
-                        summaryMsg.Append(WebUtility.HtmlEncode(dr[3].ToString()) + "<br/></p>");
-                        // Rows whose dr[1] equals this item's Tag go into tmpx, shown in the third
-                        // column. The remaining rows go to the second column.
+                        messagePage.Append("<p>(" + WebUtility.HtmlEncode(dr[6].ToString()) + ") <b>" + WebUtility.HtmlEncode(dr[2].ToString()) + ":</b><br/>");
+                        messagePage.Append(WebUtility.HtmlEncode(dr[3].ToString()) + "<br/></p>");
+                        // Rows whose dr[1] equals this item's Tag go into receivedCount, shown in the
+                        // third column. The remaining rows go to the second column.
                         if (dr[1].ToString() == desktel)
-                            tmpx++;
+                            receivedCount++;
                     }
                     string cname;
                     // Table rows alternate style: an even jj gets class B and an odd jj gets class
@@ -171,29 +169,29 @@ namespace fetionBackUp
                     else
                         cname = "B";
                     
-                    // After the loop, i equals the row count, so tmpy counts the rows whose dr[1]
-                    // differs from desktel. For example, 10 rows with 4 matching give tmpx 4, tmpy
-                    // 6 and a total of 10.
-                    tmpy = i - tmpx;
+                    // After the loop, i equals the row count, so sentCount counts the rows whose
+                    // dr[1] differs from desktel. For example, 10 rows with 4 matching give
+                    // receivedCount 4, sentCount 6 and a total of 10.
+                    sentCount = i - receivedCount;
                     // This link must match fileName's pattern and the anchor name written below.
                     // Both use the same date string and the same encoded Tag. Changing either one
                     // breaks the jump from the count table to the messages.
-                    detailMsg.Append("<tr><td class='" + cname + "' align='left'><a class='E' href='feixinBackUp" + WebUtility.HtmlEncode(tempDate) + ".html#" + htmlTel + "'>" + WebUtility.HtmlEncode(listView1.SelectedItems[jj].Text.ToString()) + "</a></td>");
-                    detailMsg.Append("<td class='" + cname + "' align='right'>" + tmpy.ToString() + "</td>");
-                    detailMsg.Append("<td class='" + cname + "' align='right'>" + tmpx.ToString() + "</td>");
-                    detailMsg.Append("<td class='" + cname + "' align='right'>" + i.ToString() + "</td></tr>");
+                    contentsPage.Append("<tr><td class='" + cname + "' align='left'><a class='E' href='feixinBackUp" + WebUtility.HtmlEncode(tempDate) + ".html#" + htmlTel + "'>" + WebUtility.HtmlEncode(listView1.SelectedItems[jj].Text) + "</a></td>");
+                    contentsPage.Append("<td class='" + cname + "' align='right'>" + sentCount.ToString() + "</td>");
+                    contentsPage.Append("<td class='" + cname + "' align='right'>" + receivedCount.ToString() + "</td>");
+                    contentsPage.Append("<td class='" + cname + "' align='right'>" + i.ToString() + "</td></tr>");
                 }
 
-                summaryMsg.Append("<hr/><p align='center'> 示例飞信聊天记录备份 feixinBackUp2.0<br/><a href='http://forum.example'>http://forum.example</a></p></p><p></p></body></html>");
-                detailMsg.Append("</table><hr/><p align='center'> 示例飞信聊天记录备份 feixinBackUp1.8.30<br/><a href='http://forum.example'>http://forum.example</a></p></p><p></p></body></html>");
+                messagePage.Append("<hr/><p align='center'> 示例飞信聊天记录备份 feixinBackUp2.0<br/><a href='http://forum.example'>http://forum.example</a></p></p><p></p></body></html>");
+                contentsPage.Append("</table><hr/><p align='center'> 示例飞信聊天记录备份 feixinBackUp1.8.30<br/><a href='http://forum.example'>http://forum.example</a></p></p><p></p></body></html>");
 
                 // Encoding.Default is the system ANSI code page, so these pages are not encoded
                 // like the TXT export.
                 StreamWriter sw = new StreamWriter(fileName, false, System.Text.Encoding.Default);
-                sw.Write(summaryMsg.ToString());
+                sw.Write(messagePage.ToString());
                 sw.Close();
-                StreamWriter sw2 = new StreamWriter(fileName2, false, System.Text.Encoding.Default);
-                sw2.Write(detailMsg.ToString());
+                StreamWriter sw2 = new StreamWriter(contentsFileName, false, System.Text.Encoding.Default);
+                sw2.Write(contentsPage.ToString());
                 sw2.Close();
                 MessageBox.Show("记录导出为HTML成功!");
             }
