@@ -40,9 +40,8 @@ namespace fetionBackUp
 			DirectoryInfo[] DirectoryArray = d.GetDirectories();//压缩
 			for (int i = 0; i < DirectoryArray.Length; i++)
 			{
-				DirectoryInfo temp = DirectoryArray[i];
 				// Subfolders are added before this folder's files, depth first.
-				addZipEntry(temp.FullName);
+				addZipEntry(DirectoryArray[i].FullName);
 			}
 
 			//压缩当前文件夹中的各文件
@@ -55,8 +54,8 @@ namespace fetionBackUp
 				// Entry name is the full path with the base directory prefix removed, so paths
 				// stay relative; a leading base path with different casing or a trailing separator
 				// would not match.
-				string tempfile=f.FullName.Replace(strBaseDir,"");
-				ZipEntry ze=new ZipEntry(tempfile);
+				string entryName=f.FullName.Replace(strBaseDir,"");
+				ZipEntry ze=new ZipEntry(entryName);
 				ze.Size = fs.Length;
 
 				zos.PutNextEntry(ze);
