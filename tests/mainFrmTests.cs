@@ -13,14 +13,14 @@ using Xunit;
 
 namespace fetionBackUp.Tests
 {
-    public class JobTests : IDisposable
+    public class mainFrmTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         readonly string history;
         readonly mainFrm form = new mainFrm();
         readonly List<string> answered = new List<string>();
 
-        public JobTests()
+        public mainFrmTests()
         {
             // The sample account laid out as the Fetion client keeps it: <number>/history.dat.
             history = Path.Combine(dir, "900000001", "history.dat");
